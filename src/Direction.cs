@@ -1,0 +1,1 @@
+public enum Direction { left, top, right, bottom }

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PlayerActions : MonoBehaviour {
+	public Behaviour playerController; // the player's movement controller
+}
