@@ -713,8 +713,9 @@ public class MainMenu : MonoBehaviour {
 			googleAnalytics.LogEvent("MainMenu Buttons - windowOptions", "Open List", "Open Language List", 0);
 		}
 		PlayButtonSound ();
+		bool isListOpen = selectLists[0].activeSelf;
 		DisableOptionLists();
-		selectLists[0].SetActive(!selectLists[0].activeSelf);
+		selectLists[0].SetActive(!isListOpen);
 	}
 
 	// Select language and set translation
