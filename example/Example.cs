@@ -137,7 +137,7 @@ public static class Program {
 	}
 
 	// A finger that moves the given pixels over five frames, then lifts.
-	static void Swipe (float deltaX) {
+	public static void Swipe (float deltaX) {
 		float startX = deltaX > 0 ? 0f : Screen.width;
 		Input.touches = new Touch[1];
 		for (int i = 0; i <= 5; i++) {
@@ -162,6 +162,11 @@ public static class Program {
 			if (words.Length == 0)
 				continue;
 			Console.WriteLine ("> " + line);
+			MainMenu menu = Menu ();
+			if (menu == null && words [0] != "wait") {
+				Console.WriteLine ("the menu is not loaded");
+				continue;
+			}
 			float value = words.Length > 1 ? float.Parse (words [1], CultureInfo.InvariantCulture) : 0f;
 			switch (words [0]) {
 			case "escape":
@@ -174,19 +179,19 @@ public static class Program {
 				EngineLoop.Run (value);
 				break;
 			case "soundSlider":
-				Menu ().soundSlider.value = value;
-				Menu ().OnChangeSound ();
+				menu.soundSlider.value = value;
+				menu.OnChangeSound ();
 				break;
 			case "musicSlider":
-				Menu ().musicSlider.value = value;
-				Menu ().OnChangeMusic ();
+				menu.musicSlider.value = value;
+				menu.OnChangeMusic ();
 				break;
 			default:
 				if (typeof (MainMenu).GetMethod (words [0]) == null) {
 					Console.WriteLine ("no such button: " + words [0]);
 					continue;
 				}
-				Menu ().gameObject.SendMessage (words [0], words.Length > 1 ? (object)(int)value : null);
+				menu.gameObject.SendMessage (words [0], words.Length > 1 ? (object)(int)value : null);
 				break;
 			}
 			EngineLoop.Frame ();

@@ -56,12 +56,7 @@ public class MenuTests : EngineTest {
 
 	// A finger moves dx px in five frames, lifts; the 0.5 s block passes.
 	static void Swipe (float dx) {
-		Input.touches = new Touch[1];
-		for (int i = 0; i <= 5; i++) {
-			Input.mousePosition = new Vector3 ((dx > 0 ? 0f : Screen.width) + dx * i / 5f, 0f, 0f);
-			EngineLoop.Frame ();
-		}
-		Input.touches = new Touch[0];
+		Program.Swipe (dx);
 		EngineLoop.Run (0.6f);
 	}
 
