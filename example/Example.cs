@@ -113,6 +113,11 @@ public static class Program {
 		return menuObject ? menuObject.GetComponent<MainMenu> () : null;
 	}
 
+	public static string OpenWindows (MainMenu menu, string separator) {
+		return string.Join (separator, typeof (MainMenu).GetFields ()
+			.Where (f => f.Name.StartsWith ("window") && ((GameObject)f.GetValue (menu)).activeSelf).Select (f => f.Name));
+	}
+
 	static void Report () {
 		List<Text> texts = new List<Text> ();
 		GameObject loading = GameObject.Find ("LoadingText");
@@ -126,8 +131,7 @@ public static class Program {
 				else if (field.GetValue (menu) is Text[] array)
 					texts.AddRange (array);
 			}
-			Console.WriteLine ("[windows: " + string.Join (", ", typeof (MainMenu).GetFields ()
-				.Where (f => f.Name.StartsWith ("window") && ((GameObject)f.GetValue (menu)).activeSelf).Select (f => f.Name)) + "]");
+			Console.WriteLine ("[windows: " + OpenWindows (menu, ", ") + "]");
 		}
 		foreach (Text text in texts) {
 			if (!shownTexts.TryGetValue (text.gameObject.name, out string old) || old != text.text)

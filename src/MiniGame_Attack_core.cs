@@ -14,7 +14,7 @@ public class MiniGame_Attack_core : MiniGame_core {
 	[HideInInspector]public bool[] specialActivated = new bool[2]; // indexed by SpecialSkill.SkillType
 
 	public override void PrepareGame (bool useCameraAnimation, float startOffset = 0) {
-		player.actualMiniGame = this;
+		base.PrepareGame (useCameraAnimation, startOffset);
 		player.currentAttackGame = this;
 		myGameObject = gameObject;
 		criticalBar = 0.0f;

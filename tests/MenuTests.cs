@@ -35,8 +35,7 @@ public class MenuTests : EngineTest {
 	}
 
 	static string Windows (MainMenu menu) {
-		return string.Join (",", typeof (MainMenu).GetFields ()
-			.Where (f => f.Name.StartsWith ("window") && ((GameObject)f.GetValue (menu)).activeSelf).Select (f => f.Name));
+		return Program.OpenWindows (menu, ",");
 	}
 
 	static int Page () {
