@@ -171,7 +171,11 @@ public static class Program {
 				Console.WriteLine ("the menu is not loaded");
 				continue;
 			}
-			float value = words.Length > 1 ? float.Parse (words [1], CultureInfo.InvariantCulture) : 0f;
+			float value = 0f;
+			if (words.Length > 1 && !float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
+				Console.WriteLine ("not a number: " + words [1]);
+				continue;
+			}
 			switch (words [0]) {
 			case "escape":
 				Input.ReleaseKey (KeyCode.Escape);
