@@ -108,7 +108,7 @@ public static class Scenes {
 public static class Program {
 	static Dictionary<string, string> shownTexts = new Dictionary<string, string> ();
 
-	static MainMenu Menu () {
+	public static MainMenu Menu () {
 		GameObject menuObject = GameObject.FindGameObjectWithTag ("MainMenu");
 		return menuObject ? menuObject.GetComponent<MainMenu> () : null;
 	}

@@ -31,6 +31,6 @@ public abstract class EngineTest : IDisposable {
 		Scenes.Register ();
 		EngineLoop.LoadSceneNow (0);
 		EngineLoop.Run (1.6f);
-		return GameObject.FindGameObjectWithTag ("MainMenu").GetComponent<MainMenu> ();
+		return Program.Menu ();
 	}
 }

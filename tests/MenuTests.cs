@@ -9,15 +9,11 @@ using Xunit;
 
 public class MenuTests : EngineTest {
 
-	static MainMenu Menu () {
-		return GameObject.FindGameObjectWithTag ("MainMenu").GetComponent<MainMenu> ();
-	}
-
 	// The menu on a later visit.
 	static MainMenu Reload () {
 		EngineLoop.LoadSceneNow (3);
 		EngineLoop.Frame ();
-		return Menu ();
+		return Program.Menu ();
 	}
 
 	MainMenu OpenMain () {
@@ -278,7 +274,7 @@ public class MenuTests : EngineTest {
 		menu.ResetProgress_Start ();
 		menu.ResetProgress ();
 		EngineLoop.Run (0.1f);
-		MainMenu reloaded = Menu ();
+		MainMenu reloaded = Program.Menu ();
 		Assert.Equal ("windowMain", Windows (reloaded));
 		Assert.False (reloaded.continueObject.activeSelf || reloaded.resetButton.activeSelf);
 		Assert.Empty (Directory.GetFiles (Application.persistentDataPath));
