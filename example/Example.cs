@@ -141,11 +141,11 @@ public static class Program {
 	}
 
 	// A finger that moves the given pixels over five frames, then lifts.
-	public static void Swipe (float deltaX) {
+	public static void Swipe (float deltaX, float deltaY = 0f) {
 		float startX = deltaX > 0 ? 0f : Screen.width;
 		Input.touches = new Touch[1];
 		for (int i = 0; i <= 5; i++) {
-			Input.mousePosition = new Vector3 (startX + deltaX * i / 5f, Screen.width / 2f, 0f);
+			Input.mousePosition = new Vector3 (startX + deltaX * i / 5f, Screen.width / 2f + deltaY * i / 5f, 0f);
 			EngineLoop.Frame ();
 		}
 		Input.touches = new Touch[0];

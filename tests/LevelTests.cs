@@ -109,12 +109,7 @@ public class LevelTests : EngineTest {
 
 	// A finger moving `length` px along `way`, then lifting.
 	static void Swipe (Vector2 way, float length) {
-		Input.touches = new Touch[1];
-		for (int i = 0; i <= 5; i++) {
-			Input.mousePosition = new Vector3 (540f + way.x * length * i / 5f, 540f + way.y * length * i / 5f, 0f);
-			EngineLoop.Frame ();
-		}
-		Input.touches = new Touch[0];
+		Program.Swipe (way.x * length, way.y * length);
 		EngineLoop.Frame ();
 	}
 
