@@ -195,11 +195,14 @@ public static class Program {
 				menu.OnChangeMusic ();
 				break;
 			default:
-				if (typeof (MainMenu).GetMethod (words [0]) == null) {
+				MethodInfo button = typeof (MainMenu).GetMethod (words [0]);
+				if (button == null) {
 					Console.WriteLine ("no such button: " + words [0]);
 					continue;
 				}
-				menu.gameObject.SendMessage (words [0], words.Length > 1 ? (object)(int)value : null);
+				// The number goes in as the type the button takes: ChangeGyroscope 1 passes true.
+				Type parameter = button.GetParameters ().Select (p => p.ParameterType).FirstOrDefault (typeof (int));
+				menu.gameObject.SendMessage (words [0], words.Length > 1 ? Convert.ChangeType ((int)value, parameter) : null);
 				break;
 			}
 			EngineLoop.Frame ();

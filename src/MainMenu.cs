@@ -299,7 +299,7 @@ public class MainMenu : MonoBehaviour {
 			}
 		}
 
-		if (bookIsActive) {
+		if (bookIsActive && windowIntro.activeSelf) {
 			// Book_nextPage and Book_prevPage set a 0.5 s block. Without it, one long drag would
 			// turn several pages, because the start point stays fixed while the touch continues.
 			if (bookTouchGesture_timeBlock > 0) {

@@ -210,6 +210,9 @@ public class MenuTests : EngineTest {
 		Assert.True (menu.introSkipButton.activeSelf);
 		menu.SkipIntro_Start ();
 		Assert.Equal ("windowSkipIntro", Windows (menu));
+		EngineLoop.Run (0.6f);
+		Swipe (700); // the dialog covers the book: no turn
+		Assert.Equal (4, Page ());
 		menu.SkipIntro_Cancel ();
 		Assert.Equal ("windowIntro", Windows (menu));
 	}
@@ -253,6 +256,10 @@ public class MenuTests : EngineTest {
 		menu.OpenLanguageList ();
 		menu.OpenLanguageList ();
 		Assert.False (menu.selectLists [0].activeSelf);
+		// The start hands the toggle its number as a bool.
+		System.Console.SetIn (new StringReader ("onEndMainLogoAnimation\nStartOptions\nChangeGyroscope 1\n"));
+		Program.Main ();
+		Assert.Equal (0, PlayerPrefs.GetInt ("SA_DefaultGyroscopeStatus"));
 	}
 
 	[Fact]
