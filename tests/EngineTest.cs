@@ -10,6 +10,7 @@ using Xunit;
 // culture; what the stand-ins print is captured in Printed.
 public abstract class EngineTest : IDisposable {
 	readonly TextWriter console = Console.Out;
+	readonly TextReader input = Console.In;
 	readonly StringWriter printed = new StringWriter ();
 	protected string Printed { get { return printed.ToString (); } }
 
@@ -23,6 +24,7 @@ public abstract class EngineTest : IDisposable {
 
 	public void Dispose () {
 		Console.SetOut (console);
+		Console.SetIn (input);
 		Directory.Delete (Application.persistentDataPath, true);
 	}
 
