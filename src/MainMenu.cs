@@ -294,17 +294,17 @@ public class MainMenu : MonoBehaviour {
 				BackFromIntro();
 			} else if(windowOption.activeSelf) {
 				BackFromOptions();
-			} else if(!myAnimation.isPlaying) {
+			} else if(!myAnimation.isPlaying && windowMain.activeSelf) {
 				Quit_Start();
 			}
 		}
 
-		if (bookIsActive && windowIntro.activeSelf) {
+		if (bookIsActive) {
 			// Book_nextPage and Book_prevPage set a 0.5 s block. Without it, one long drag would
 			// turn several pages, because the start point stays fixed while the touch continues.
 			if (bookTouchGesture_timeBlock > 0) {
 				bookTouchGesture_timeBlock -= Time.deltaTime;
-			} else if (Input.touches.Length > 0) {
+			} else if (Input.touches.Length > 0 && windowIntro.activeSelf) {
 				if (!bookTouchGestureEnabled) {
 					bookTouchGestureEnabled = true;
 					// The first touch frame only records the start X. Movement is measured on

@@ -12,6 +12,7 @@ public class MiniGame_Attack_core : MiniGame_core {
 	[HideInInspector]public float criticalBar;
 	[HideInInspector]public bool anySpecialActivated;
 	[HideInInspector]public bool[] specialActivated = new bool[2]; // indexed by SpecialSkill.SkillType
+	protected int[] skillUses = new int[2]; // uses of each skill so far
 
 	public override void PrepareGame (bool useCameraAnimation, float startOffset = 0) {
 		base.PrepareGame (useCameraAnimation, startOffset);
@@ -59,9 +60,13 @@ public class MiniGame_Attack_core : MiniGame_core {
 		return ClearSkillAfter (SpecialSkill.SkillType.TERROR, SpecialSkill.TERROR_DURATION);
 	}
 
+	// A skill used again before its time is up runs the full time from the newest use.
 	protected IEnumerator ClearSkillAfter (SpecialSkill.SkillType skill, float duration) {
+		int use = ++skillUses [(int)skill];
 		yield return new WaitForSeconds (duration);
-		specialActivated [(int)skill] = false;
-		anySpecialActivated = System.Array.IndexOf (specialActivated, true) >= 0;
+		if (use == skillUses [(int)skill]) {
+			specialActivated [(int)skill] = false;
+			anySpecialActivated = System.Array.IndexOf (specialActivated, true) >= 0;
+		}
 	}
 }

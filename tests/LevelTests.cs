@@ -314,7 +314,10 @@ public class LevelTests : EngineTest {
 		// [0] enrage for 5 s, [1] terror for 4 s.
 		EngineLoop.Run (4.1f);
 		Assert.True (!core.specialActivated [1] && core.specialActivated [0] && core.anySpecialActivated);
+		Skill<MiniGame_Attack_enrageButton> (core).UseButton (); // again: 5 s from now
 		EngineLoop.Run (1f);
+		Assert.True (core.specialActivated [0]);
+		EngineLoop.Run (4.1f);
 		Assert.False (core.specialActivated [0] || core.anySpecialActivated);
 	}
 }

@@ -208,12 +208,14 @@ public class MenuTests : EngineTest {
 		MainMenu menu = OpenBook ();
 		menu.Book_nextPage (3);
 		Assert.True (menu.introSkipButton.activeSelf);
+		EngineLoop.Run (0.6f);
+		Program.Swipe (1); // the tap on Skip, at the left edge, lifts as the dialog opens
 		menu.SkipIntro_Start ();
 		Assert.Equal ("windowSkipIntro", Windows (menu));
-		EngineLoop.Run (0.6f);
 		Swipe (700); // the dialog covers the book: no turn
-		Assert.Equal (4, Page ());
 		menu.SkipIntro_Cancel ();
+		Swipe (-1); // the tap on Cancel, at the right edge: no turn either
+		Assert.Equal (4, Page ());
 		Assert.Equal ("windowIntro", Windows (menu));
 	}
 
@@ -293,8 +295,12 @@ public class MenuTests : EngineTest {
 	[Fact]
 	public void QuitAsksFirst () {
 		MainMenu menu = OpenMain ();
-		Input.ReleaseKey (KeyCode.Escape);
-		EngineLoop.Frame ();
+		void Escape () { Input.ReleaseKey (KeyCode.Escape); EngineLoop.Frame (); }
+		menu.ResetProgress_Start ();
+		Escape (); // only the main window asks to quit, not over a dialog
+		Assert.Equal ("windowResetProgress", Windows (menu));
+		menu.ResetProgress_Cancel ();
+		Escape ();
 		Assert.Equal ("windowQuit", Windows (menu));
 		menu.Quit_Cancel ();
 		Assert.Equal ("windowMain", Windows (menu));
