@@ -18,7 +18,6 @@ public class MiniGame_Attack_enrageButton : MiniGame_Attack_specialButton {
 		trCounter.SetParent(player.currentAttackGame._tGameCanvas);
 		trCounter.SetAsLastSibling();
 		RectTransform rtCounter = goCounter.GetComponent<RectTransform>();
-		UnityEngine.UI.Image imgCounter = goCounter.GetComponent<UnityEngine.UI.Image>();
 		// Counter is placed below the centre by one and a quarter times its own height.
 		rtCounter.anchoredPosition = new Vector2(0,-rtCounter.sizeDelta.y*1.25f);
 		rtCounter.localScale = new Vector3 (1f, 1f, 1f);

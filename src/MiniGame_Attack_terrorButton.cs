@@ -17,7 +17,6 @@ public class MiniGame_Attack_terrorButton : MiniGame_Attack_specialButton {
 		trCounter.SetParent(player.currentAttackGame._tGameCanvas);
 		trCounter.SetAsLastSibling();
 		RectTransform rtCounter = goCounter.GetComponent<RectTransform>();
-		UnityEngine.UI.Image imgCounter = goCounter.GetComponent<UnityEngine.UI.Image>();
 		rtCounter.anchoredPosition = new Vector2(0,-rtCounter.sizeDelta.y*1.25f);
 		rtCounter.localScale = new Vector3 (1f, 1f, 1f);
 		// Counter animation is stretched to exactly the terror duration.
