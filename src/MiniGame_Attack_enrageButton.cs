@@ -21,8 +21,8 @@ public class MiniGame_Attack_enrageButton : MiniGame_Attack_specialButton {
 		// Counter is placed below the centre by one and a quarter times its own height.
 		rtCounter.anchoredPosition = new Vector2(0,-rtCounter.sizeDelta.y*1.25f);
 		rtCounter.localScale = new Vector3 (1f, 1f, 1f);
-		// One-fifth speed makes the counter animation last five seconds.
-		goCounter.GetComponent<Animator> ().speed = 1.0f / 5.0f;
+		// Counter animation is stretched to exactly the enrage duration.
+		goCounter.GetComponent<Animator> ().speed = 1.0f / MiniGame_Attack_core.ENRAGE_DURATION;
 
 		base.UseButton ();
 	}
