@@ -691,7 +691,7 @@ public class MainMenu : MonoBehaviour {
 
 	// Disable drop downs lists to show
 	public void DisableOptionLists() {
-		selectLists[0].SetActive(false);  // language select
+		selectLists[SELECTLIST_LANGUAGE].SetActive(false);
 	}
 
 	// [BUTTON] Start options window
@@ -713,9 +713,9 @@ public class MainMenu : MonoBehaviour {
 			googleAnalytics.LogEvent("MainMenu Buttons - windowOptions", "Open List", "Open Language List", 0);
 		}
 		PlayButtonSound ();
-		bool isListOpen = selectLists[0].activeSelf;
+		bool isListOpen = selectLists[SELECTLIST_LANGUAGE].activeSelf;
 		DisableOptionLists();
-		selectLists[0].SetActive(!isListOpen);
+		selectLists[SELECTLIST_LANGUAGE].SetActive(!isListOpen);
 	}
 
 	// Select language and set translation
@@ -726,7 +726,7 @@ public class MainMenu : MonoBehaviour {
 		PlayButtonSound();
 		player.translator.SetLanguage(languageID);
 		SetTranslation();
-		selectLists[0].SetActive(false);
+		selectLists[SELECTLIST_LANGUAGE].SetActive(false);
 	}
 
 	// Get sound value
@@ -819,7 +819,7 @@ public class MainMenu : MonoBehaviour {
 			googleAnalytics.LogEvent("MainMenu Buttons", "Click", "Accept Restore default options", 0);
 		}
 		PlayButtonSound ();
-		SelectLanguage (0); // English
+		SelectLanguage (Translator.ENGLISH);
 
 		// Sound
 		PlayerPrefs.SetFloat("SA_SoundValue", 0.7f);
