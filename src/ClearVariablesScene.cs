@@ -23,26 +23,26 @@ public class ClearVariablesScene : MonoBehaviour {
 		if (loadingTextObject) {
 			loadingText = loadingTextObject.GetComponent<Text>();
 			if (loadingText) {
-			    currentLanguage = 0;
+			    currentLanguage = Translator.ENGLISH;
 			    //check player prefs first
 			    if (PlayerPrefs.HasKey("SA_translatorLanguage")) {
-				    // A saved language choice wins over the system language; 1 is Polish,
-				    // everything else falls back to 0, English.
-				    currentLanguage = PlayerPrefs.GetInt("SA_translatorLanguage", 0);
+				    // A saved language choice wins over the system language; any value
+				    // but Polish falls back to English.
+				    currentLanguage = PlayerPrefs.GetInt("SA_translatorLanguage", Translator.ENGLISH);
                 } else {
 					//if no player prefs, check system language
 					switch (Application.systemLanguage) {
 					    case SystemLanguage.Polish:
-                            currentLanguage = 1;
+                            currentLanguage = Translator.POLISH;
 						break;
 					    default:
-                            currentLanguage = 0;
+                            currentLanguage = Translator.ENGLISH;
 						break;
 					}
                 }
                 //set loading text
 				switch (currentLanguage) {
-					case 1:
+					case Translator.POLISH:
                         loadingText.text = "Wczytywanie";
 					break;
 				    default:
