@@ -74,13 +74,13 @@ public class MiniGame_Attack_boss05Button_Correct : MonoBehaviour {
 				startVector.Set (Input.mousePosition.x, Input.mousePosition.y);
 				mouseDown = true;
 			} else if (!gestureDone) {
-				float dX = Input.mousePosition.x - startVector.x;
-				if (dX >= MIN_DELTA_SWIPE) {
+				float delta = Input.mousePosition.x - startVector.x;
+				if (delta >= MIN_DELTA_SWIPE) {
 					if (swipeDirection == Direction.right)
 						MissPlayer();
 					else
 						AttackPlayer();
-				} else if (dX <= -MIN_DELTA_SWIPE) {
+				} else if (delta <= -MIN_DELTA_SWIPE) {
 					if (swipeDirection == Direction.left)
 						MissPlayer();
 					else
@@ -88,13 +88,13 @@ public class MiniGame_Attack_boss05Button_Correct : MonoBehaviour {
 				} else {					
 					// Vertical travel is checked only when horizontal travel stays below the
 					// threshold, so a diagonal swipe counts as horizontal.
-					dX = Input.mousePosition.y - startVector.y;
-					if (dX >= MIN_DELTA_SWIPE) {
+					delta = Input.mousePosition.y - startVector.y;
+					if (delta >= MIN_DELTA_SWIPE) {
 						if (swipeDirection == Direction.top)
 							MissPlayer();
 						else
 							AttackPlayer();
-					} else if (dX <= -MIN_DELTA_SWIPE) {
+					} else if (delta <= -MIN_DELTA_SWIPE) {
 						if (swipeDirection == Direction.bottom)
 							MissPlayer();
 						else

@@ -65,28 +65,28 @@ public class MiniGame_Attack_boss05Button_Fake : MonoBehaviour {
 				mouseDown = true;
 			} else if (!gestureDone) {
 				// Swipe judging matches the correct button; only the drawn arrow differs.
-				float dX = Input.mousePosition.x - startVector.x;
-				if (dX >= MIN_DELTA_SWIPE) {
+				float delta = Input.mousePosition.x - startVector.x;
+				if (delta >= MIN_DELTA_SWIPE) {
 					//prawo
 					if (swipeDirection == Direction.right)
 						MissPlayer();
 					else
 						AttackPlayer();
-				} else if (dX <= -MIN_DELTA_SWIPE) {
+				} else if (delta <= -MIN_DELTA_SWIPE) {
 					//lewo
 					if (swipeDirection == Direction.left)
 						MissPlayer();
 					else
 						AttackPlayer();
 				} else {					
-					dX = Input.mousePosition.y - startVector.y;
-					if (dX >= MIN_DELTA_SWIPE) {
+					delta = Input.mousePosition.y - startVector.y;
+					if (delta >= MIN_DELTA_SWIPE) {
 						//gora
 						if (swipeDirection == Direction.top)
 							MissPlayer();
 						else
 							AttackPlayer();
-					} else if (dX <= -MIN_DELTA_SWIPE) {
+					} else if (delta <= -MIN_DELTA_SWIPE) {
 						//dol
 						if (swipeDirection == Direction.bottom)
 							MissPlayer();
