@@ -91,11 +91,11 @@ public static class Scenes {
 		menu.chapterLocked [0] = null; // chapter 0 is free
 
 		GameObject book = new GameObject ("Book_Level1");
-		MegaBookBuilder pages = book.AddComponent<MegaBookBuilder> ();
+		MegaBookBuilder bookBuilder = book.AddComponent<MegaBookBuilder> ();
 		BookAnimations bookAnimations = book.AddComponent<BookAnimations> ();
 		bookAnimations.pageObjects = new GameObject[13];
 		for (int i = 0; i < 13; i++) {
-			pages.pages.Add (new GameObject ("Page " + i));
+			bookBuilder.pages.Add (new GameObject ("Page " + i));
 			Animation pageAnimation = (bookAnimations.pageObjects [i] = new GameObject ("Page art " + i)).AddComponent<Animation> ();
 			pageAnimation.AddClip (new AnimationClip { length = 0.5f }, BookAnimations.SHOW_CLIP);
 			pageAnimation.AddClip (new AnimationClip { length = 0.5f }, BookAnimations.HIDE_CLIP);
